@@ -98,8 +98,7 @@ namespace lorrevia.com.Bridge.Common
                         if (aList[i].Length != 0) { break; }
                         aList.RemoveAt(i);
                     }
-                    // Cached on first use; Refresh changes the message after this, so lines read
-                    // earlier can be out of date.
+                    // Cached on first use; Refresh clears the cache when it changes the message.
                     this.m_MessageLines = aList.ToArray();
                 }
                 return this.m_MessageLines;
@@ -355,6 +354,7 @@ namespace lorrevia.com.Bridge.Common
             }
 
             this.m_Message = aMessage;
+            this.m_MessageLines = null;
         }
     }
 }
