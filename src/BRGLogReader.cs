@@ -212,10 +212,10 @@ namespace lorrevia.com.Bridge.Common
             {
                 // The error is reported with the count of matching records so far, plus the line
                 // number.
-                var aException2 = new LogDataException(this.LastReadSeqence, inRecordSequence, aException);
-                if (this.m_LogDataError == null) { throw aException2; }
+                var aLogDataException = new LogDataException(this.LastReadSeqence, inRecordSequence, aException);
+                if (this.m_LogDataError == null) { throw aLogDataException; }
                 // The handler returns true to skip the line; the caller then ignores the null.
-                if (! this.m_LogDataError(this.LastReadSeqence, aException2)) { throw aException2; }
+                if (! this.m_LogDataError(this.LastReadSeqence, aLogDataException)) { throw aLogDataException; }
                 return null;
             }
         }
