@@ -127,7 +127,7 @@ namespace lorrevia.com.Bridge.Common
         /// <returns>true:Display</returns>
         public bool CheckFilter(string inModuleName, BRGLogRecord inBRGLogRecord)
         {
-            // Modle Name
+            // Module Name
             if (this.m_ModuleName.Length == 0) { return false; }
             // The module name is the only required condition: an empty pattern rejects every
             // record, while the other patterns are skipped when empty.

@@ -50,7 +50,7 @@ namespace lorrevia.com.Bridge.Common
         // Field 6
         private UTCDateTime m_TimeStamp;
 
-        /// <summary>UTF字列Format</summary>
+        /// <summary>文字列Format</summary>
         public BridgeLogFormatCode BridgeLogFormat { get; private set; }
         /// <summary>ログ種類</summary>
         public LogTypeCode LogType { get { return this.m_LogType; } }

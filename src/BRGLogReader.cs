@@ -11,13 +11,13 @@ namespace lorrevia.com.Bridge.Common
     public class BRGLogReader
     {
         #region Delegate
-        /// <summary>LogDataCheck deligate</summary>
+        /// <summary>LogDataCheck delegate</summary>
         /// <param name="inBRGLogRecord">Check target</param>
         /// <returns>true:display</returns>
         public delegate bool LogDataCheck(BRGLogRecord inBRGLogRecord);
 
-        /// <summary>On exception reading Log Data, use this deligate</summary>
-        /// <param name="inException">Exception detail savedat LogReadError Constructor</param>
+        /// <summary>On exception reading Log Data, use this delegate</summary>
+        /// <param name="inException">Exception detail saved by the LogDataException constructor</param>
         /// <param name="inSequence">Sequence of record read</param>
         /// <returns>false:raise exception</returns>
         public delegate bool LogDataError(int inSequence, Exception inException);
@@ -80,7 +80,7 @@ namespace lorrevia.com.Bridge.Common
         /// <summary>Read only header record</summary>
         private void doGetHead()
         {
-            // Exits?
+            // Exists?
             var aFileInfo = new FileInfo(this.m_FilePath);
             // The header is read once here; the reader cannot be built for a missing or empty
             // file.
@@ -105,7 +105,7 @@ namespace lorrevia.com.Bridge.Common
         /// <param name="inTargetPageNumber">Target Page (int.MaxValue is last page)</param>
         public void ReadBRGLogFile(int inTargetPageNumber)
         {
-            // Exits?
+            // Exists?
             var aFileInfo = new FileInfo(this.m_FilePath);
             // Each call reopens the file from the start, so pages are found by counting again
             // rather than by seeking.

@@ -36,7 +36,7 @@ namespace lorrevia.com.Bridge.Common
         /// <summary>ログ行数</summary>
         private string[] m_MessageLines;
 
-        /// <summary>UTF字列Format</summary>
+        /// <summary>文字列Format</summary>
         public BridgeLogFormatCode BridgeLogFormat { get; private set; }
         /// <summary>Read時の行No.</summary>
         public int RecordSequence { get { return this.m_RecordSequence; } internal set { this.m_RecordSequence = value; } }
