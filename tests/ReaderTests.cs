@@ -61,7 +61,7 @@ namespace lorrevia.com.Bridge.Common.Tests
         public void BadRecordLineThrowsOrIsSkipped()
         {
             TestSettings.Use(null);
-            var aPath = TestSettings.WriteLog(TestSettings.Record("Sub0", "a").EncodeString, "=BGLog=bad", TestSettings.Record("Sub2", "b").EncodeString);
+            var aPath = TestSettings.WriteLog(TestSettings.Record("Sub0", "a").EncodeString, TestSettings.PlainSign + "bad", TestSettings.Record("Sub2", "b").EncodeString);
 
             Assert.Throws<LogDataException>(() => new BRGLogReader(aPath).ReadBRGLogFile(1));
             Assert.Throws<LogDataException>(() => new BRGLogReader(aPath, null, (aSequence, aException) => false).ReadBRGLogFile(1));
@@ -79,7 +79,7 @@ namespace lorrevia.com.Bridge.Common.Tests
             TestSettings.Use(null);
             var aEmpty = Path.GetTempFileName();
             var aBadHeader = Path.GetTempFileName();
-            File.WriteAllText(aBadHeader, "=BGLog=Bridge Common Log File\t\n");
+            File.WriteAllText(aBadHeader, TestSettings.PlainSign + "Bridge Common Log File\t\n");
 
             Assert.StartsWith("Bridge Log File Not Found:", Assert.Throws<UserException>(() => new BRGLogReader(aEmpty + ".none")).Message);
             Assert.StartsWith("Bridge Log File is Empty:", Assert.Throws<UserException>(() => new BRGLogReader(aEmpty)).Message);
