@@ -72,7 +72,7 @@ namespace lorrevia.com.Bridge.Common
                         this.m_Titles = new string[] { "Entry Type", "Time", "Log Name", "Source", "Message CD", "Message" };
                     }
                 }
-                return m_Titles;
+                return this.m_Titles;
             }
         }
         /// <summary>ログファイル識別ID</summary>
